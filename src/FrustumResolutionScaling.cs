@@ -1,0 +1,69 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+public class FrustumResolutionScaling : MonoBehaviour
+{
+    /// <summary>
+    /// Fallback resolution used while a webview is frozen or not rendering.
+    /// </summary>
+    private static Vector2Int resolution = new(1280, 720);
+    public float maxDistance = 60f; // Max allowed distance
+    private GameManager gameManager;
+    
+
+    void Awake()
+    {
+        gameManager = GetComponent<GameManager>();
+    }
+    
+    void Update()
+    {
+    }
+    
+    /// <summary>
+    /// Yields once per active, initialised, non-tutorial window, so the walk is spread over frames.
+    /// </summary>
+    public IEnumerator ResolutionScaling()
+    {
+        for (var i = 0; i < gameManager.workspaceController.currentWorkspace.windowEntities.Count; i++)
+        {
+            var window = gameManager.workspaceController.currentWorkspace.windowEntities[i];
+            if (window != null && window.gameObject.activeInHierarchy && window.windowSettings.guid != "tutorialguid" && window.isWebviewInitialized)
+            {
+                yield return new WaitForSeconds(0);
+            }
+        }
+    }
+
+    public void SetWebviewRendering(WindowEntity instantiatedWindow, bool isEnabled = true)
+    {
+        if (!isEnabled)
+        {
+            instantiatedWindow.webviewController.webViewPrefab.WebView.Resize(resolution.x, resolution.y);
+        }
+        else
+        {
+            // Portfolio windows render at a third of their scaled resolution, e.g. 1920 × 1.5 / 3
+            // = 960 wide.
+            var adjustment = instantiatedWindow.isPortfolio ? 3 : 1;
+            var width = (int)(instantiatedWindow.windowSettings.contentResolution[0] *
+                               (instantiatedWindow.windowSettings.scale[0] / adjustment));
+            var height = (int)(instantiatedWindow.windowSettings.contentResolution[1] *
+                                (instantiatedWindow.windowSettings.scale[1] / adjustment));
+            instantiatedWindow.webviewController.webViewPrefab.WebView.Resize(width, height);
+        }
+        
+        instantiatedWindow.isWebviewRendering = isEnabled;
+        // The blur overlay hides the low-resolution content while rendering is off.
+        instantiatedWindow.webviewController.blurOverlay.SetActive(!isEnabled);
+    }
+
+    private void FreezeWindow(WindowEntity instantiatedWindow)
+    {
+        instantiatedWindow.isWebviewRendering = false;
+        instantiatedWindow.webviewController.webViewPrefab.WebView.Resize(resolution.x, resolution.y);
+    }
+
+    
+}
