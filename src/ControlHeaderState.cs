@@ -24,9 +24,7 @@ public class ControlHeaderState : MonoBehaviour
         if (Physics.Raycast(ray, out RaycastHit hitInfo, Mathf.Infinity, controlBorderMask))
         {
             var hitObject = hitInfo.collider.GetComponent<ControlWindow>();
-            // A hit collider without a ControlWindow makes hitObject null and this line throws
-            // before the null check below.
-            if (currentWindowEntity != hitObject.windowEntity)
+            if (hitObject != null && currentWindowEntity != hitObject.windowEntity)
             {
                 currentWindowEntity = hitObject.windowEntity;
             }

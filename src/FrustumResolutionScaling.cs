@@ -10,7 +10,8 @@ public class FrustumResolutionScaling : MonoBehaviour
     private static Vector2Int resolution = new(1280, 720);
     public float maxDistance = 60f; // Max allowed distance
     private GameManager gameManager;
-    
+    private bool isScaling;
+
 
     void Awake()
     {
@@ -19,21 +20,42 @@ public class FrustumResolutionScaling : MonoBehaviour
     
     void Update()
     {
+        if (!isScaling)
+        {
+            StartCoroutine(ResolutionScaling());
+        }
     }
     
     /// <summary>
-    /// Yields once per active, initialised, non-tutorial window, so the walk is spread over frames.
+    /// Yields once per active, initialised, non-tutorial window, so the walk is spread over frames. A
+    /// window out of the camera's view is frozen; one in view stops rendering beyond maxDistance and
+    /// renders again within it.
     /// </summary>
     public IEnumerator ResolutionScaling()
     {
+        isScaling = true;
+        var mainCamera = gameManager.cameraController.mainCamera;
         for (var i = 0; i < gameManager.workspaceController.currentWorkspace.windowEntities.Count; i++)
         {
             var window = gameManager.workspaceController.currentWorkspace.windowEntities[i];
             if (window != null && window.gameObject.activeInHierarchy && window.windowSettings.guid != "tutorialguid" && window.isWebviewInitialized)
             {
+                var isNear = Vector3.Distance(mainCamera.transform.position, window.transform.position) <= maxDistance;
+                if (!UIVisibilityUtility.IsVisibleToCamera(window.canvas.GetComponent<RectTransform>(), mainCamera))
+                {
+                    if (window.isWebviewRendering)
+                    {
+                        FreezeWindow(window);
+                    }
+                }
+                else if (window.isWebviewRendering != isNear)
+                {
+                    SetWebviewRendering(window, isNear);
+                }
                 yield return new WaitForSeconds(0);
             }
         }
+        isScaling = false;
     }
 
     public void SetWebviewRendering(WindowEntity instantiatedWindow, bool isEnabled = true)

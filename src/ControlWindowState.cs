@@ -1,0 +1,6 @@
+public enum ControlWindowState
+{
+    Default,
+    Hovered,
+    Selected
+}

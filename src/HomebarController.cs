@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HomebarController : MonoBehaviour
+{
+    public GameManager gameManager;
+}
