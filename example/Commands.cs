@@ -143,10 +143,6 @@ public static class Commands
         {
             return ColorUtility.TryParseHtmlString(word, out var color) ? color : throw new ArgumentException($"no colour {word}");
         }
-        if (type == typeof(GameObject))
-        {
-            return Scene.Find(word);
-        }
         if (typeof(Component).IsAssignableFrom(type))
         {
             return Scene.Find(word).GetComponents<Component>().First(type.IsInstanceOfType);
@@ -156,7 +152,7 @@ public static class Commands
 
     /// <summary>
     /// Prints the object and its children: active state, position, scale and the components' public
-    /// fields and properties.
+    /// fields.
     /// </summary>
     private static void Show(GameObject target, string indent)
     {
@@ -164,10 +160,8 @@ public static class Commands
         foreach (var component in target.GetComponents<Component>().Where(component => component is not Transform))
         {
             var type = component.GetType();
-            var fields = type.GetFields().Where(info => !info.IsStatic).Select(info => (info.Name, info.GetValue(component)));
-            var properties = type.GetProperties().Where(info => info.DeclaringType.Namespace != "UnityEngine" && info.DeclaringType != typeof(Selectable) && !info.PropertyType.Name.StartsWith("UnityEvent"))
-                .Select(info => (info.Name, info.GetValue(component)));
-            Console.WriteLine($"{indent}  {type.Name}: {string.Join(", ", fields.Concat(properties).Select(pair => $"{pair.Name} {Format(pair.Item2)}"))}");
+            var fields = type.GetFields().Where(info => !info.IsStatic).Select(info => $"{info.Name} {Format(info.GetValue(component))}");
+            Console.WriteLine($"{indent}  {type.Name}: {string.Join(", ", fields)}");
         }
         foreach (Transform child in target.transform)
         {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Vuplex.WebView;
@@ -81,11 +80,10 @@ public static class Scene
         gameManager.instantiateWindowController.mainWorkspace = main;
         Window("Window", main, new Vector3(0, 0, 10), "Notes");
         var portal = Portal("Portal", main, new Vector3(-4, 0, 10), "portal-workspace", main);
-        Window("Window", portal.portalEntity.workspaceEntity, new Vector3(0, 0, 10), "Inside");
         Portal("Inner Portal", portal.portalEntity.workspaceEntity, new Vector3(4, 0, 10), "inner-workspace", main);
         var portfolio = Window("Portfolio", main, new Vector3(4, 0, 10), "Portfolio");
         portfolio.isPortfolio = true;
-        var action = Window("Action", main, new Vector3(0, 3, 70), "Buy Now");
+        var action = Window("Action", main, new Vector3(40, 0, 10), "Buy Now");
         action.isActionWindow = true;
         action.parentPortfolio = portfolio;
         portfolio.actionWindows.Add(action);
@@ -145,7 +143,7 @@ public static class Scene
         return new Sprite { name = name };
     }
 
-    private static Button Button(string name, GameObject parent, UnityAction onClick)
+    private static Button Button(string name, GameObject parent, Action onClick)
     {
         var button = Make(name, parent, Vector3.zero, typeof(Image), typeof(Button)).GetComponent<Button>();
         button.onClick.AddListener(onClick);
@@ -229,24 +227,22 @@ public static class Scene
         panel.categoryPanelController = categories;
         var pages = new[] { new[] { "PanZoom", "Rotate", "Select" }, new[] { "Move", "Resize" } };
         categories.categoryButtons = pages.Select((_, i) => Button($"Category{i}", categories.gameObject, () => categories.SetButtonStatus(i))).ToArray();
-        panel.pagePanelController = pages.Select((names, i) => PagePanel($"Pages{i}", panel.gameObject, names, status)).ToArray();
-    }
-
-    /// <summary>
-    /// A category's pages; the Resize page has no trackpad video, so it shows the static image.
-    /// </summary>
-    private static PagePanelController PagePanel(string name, GameObject parent, string[] pages, Sprite[] status)
-    {
-        var panel = Make<PagePanelController>(name, parent);
-        panel.buttonStatus = status;
-        panel.xyzButtons = pages.Select((page, i) => Button(page, panel.gameObject, () => panel.SetButtonStatus(i))).ToArray();
-        panel.gifs = pages.Select(page => Icon(page + ".gif")).ToArray();
-        panel.videos = pages.Select(page => new PagePanelController.VideoEntry { windowVideoFile = page + ".mp4", trackpadVideoFile = page == "Resize" ? "" : page + "-T.mp4" }).ToArray();
-        panel.gif = Make<Image>("Gif", panel.gameObject);
-        panel.trackpadImage = Make<Image>("TrackpadImage", panel.gameObject);
-        panel.trackpadRawImage = Make<RawImage>("TrackpadRawImage", panel.gameObject);
-        panel.windowVideoPlayer = Make<VideoPlayer>("WindowVideo", panel.gameObject);
-        panel.trackpadVideoPlayer = Make<VideoPlayer>("TrackpadVideo", panel.gameObject);
-        return panel;
+        var gif = Make<Image>("Gif", panel.gameObject);
+        var trackpadImage = Make<Image>("TrackpadImage", panel.gameObject);
+        var trackpadRawImage = Make<RawImage>("TrackpadRawImage", panel.gameObject);
+        var windowVideo = Make<VideoPlayer>("WindowVideo", panel.gameObject);
+        var trackpadVideo = Make<VideoPlayer>("TrackpadVideo", panel.gameObject);
+        panel.pagePanelController = pages.Select((names, i) =>
+        {
+            var pagePanel = Make<PagePanelController>($"Pages{i}", panel.gameObject);
+            pagePanel.buttonStatus = status;
+            pagePanel.xyzButtons = names.Select((page, j) => Button(page, pagePanel.gameObject, () => pagePanel.SetButtonStatus(j))).ToArray();
+            pagePanel.gifs = names.Select(page => Icon(page + ".gif")).ToArray();
+            // The Resize page has no trackpad video, so it shows the static image.
+            pagePanel.videos = names.Select(page => new PagePanelController.VideoEntry { windowVideoFile = page + ".mp4", trackpadVideoFile = page == "Resize" ? "" : page + "-T.mp4" }).ToArray();
+            (pagePanel.gif, pagePanel.trackpadImage, pagePanel.trackpadRawImage) = (gif, trackpadImage, trackpadRawImage);
+            (pagePanel.windowVideoPlayer, pagePanel.trackpadVideoPlayer) = (windowVideo, trackpadVideo);
+            return pagePanel;
+        }).ToArray();
     }
 }

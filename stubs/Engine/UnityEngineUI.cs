@@ -1,20 +1,17 @@
 // Stand-in for Unity's UI, events, event system, input system and video player (UnityEngine.UI,
-// UnityEngine.Events, UnityEngine.EventSystems, UnityEngine.InputSystem, UnityEngine.Video) and for
-// TextMesh Pro (TMPro). Only what the scripts and the example call; nothing is drawn or decoded.
+// UnityEngine.Events, UnityEngine.EventSystems, UnityEngine.InputSystem, UnityEngine.Video), for
+// TextMesh Pro (TMPro), and one empty type for each namespace that a script names but uses nothing of.
+// Only what the scripts and the example call; nothing is drawn or decoded.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public class UnityEvent
     {
-        private readonly List<UnityAction> listeners = new();
+        private readonly List<Action> listeners = new();
 
-        public void AddListener(UnityAction call)
+        public void AddListener(Action call)
         {
             listeners.Add(call);
         }
@@ -27,9 +24,9 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0>
     {
-        private readonly List<UnityAction<T0>> listeners = new();
+        private readonly List<Action<T0>> listeners = new();
 
-        public void AddListener(UnityAction<T0> call)
+        public void AddListener(Action<T0> call)
         {
             listeners.Add(call);
         }
@@ -102,8 +99,6 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         private float current;
-        public float minValue;
-        public float maxValue = 100;
 
         public UnityEvent<float> onValueChanged { get; } = new();
 
@@ -112,19 +107,18 @@ namespace UnityEngine.UI
             get => current;
             set
             {
-                var clamped = Math.Clamp(value, minValue, maxValue);
-                var changed = current != clamped;
-                current = clamped;
+                var changed = current != value;
+                current = value;
                 if (changed)
                 {
-                    onValueChanged.Invoke(clamped);
+                    onValueChanged.Invoke(value);
                 }
             }
         }
 
         public void SetValueWithoutNotify(float value)
         {
-            current = Math.Clamp(value, minValue, maxValue);
+            current = value;
         }
     }
 }
@@ -150,26 +144,22 @@ namespace TMPro
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
+    public interface IPointerEnterHandler
     {
         void OnPointerEnter(PointerEventData eventData);
     }
 
-    public interface IPointerExitHandler : IEventSystemHandler
+    public interface IPointerExitHandler
     {
         void OnPointerExit(PointerEventData eventData);
     }
 
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    public interface IPointerUpHandler
     {
         void OnPointerUp(PointerEventData eventData);
     }
@@ -178,8 +168,7 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left,
-            Right
+            Left
         }
 
         public InputButton button;
@@ -239,8 +228,8 @@ namespace UnityEngine.Video
         public VideoAudioOutputMode audioOutputMode;
         public RenderTexture targetTexture;
 
-        public bool isPrepared { get; private set; }
-        public bool isPlaying { get; private set; }
+        public bool isPrepared;
+        public bool isPlaying;
 
         public void Prepare()
         {
@@ -257,5 +246,26 @@ namespace UnityEngine.Video
             isPlaying = false;
             isPrepared = false;
         }
+    }
+}
+
+namespace UnityEngine.XR
+{
+    public class XRSettings
+    {
+    }
+}
+
+namespace UnityEngine.Experimental.Rendering
+{
+    public enum GraphicsFormat
+    {
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    public class FormerlySerializedAsAttribute : Attribute
+    {
     }
 }

@@ -3,47 +3,39 @@
 using System.Threading.Tasks;
 using UnityEngine;
 
-namespace Vuplex.WebView
+namespace Vuplex.WebView;
+
+public class StandInWebView
 {
-    public interface IWebView
-    {
-        Vector2Int Size { get; }
+    public Vector2Int Size = new(1024, 768);
 
-        void Resize(int width, int height);
+    public void Resize(int width, int height)
+    {
+        Size = new Vector2Int(width, height);
     }
 
-    public class StandInWebView : IWebView
+    public override string ToString()
     {
-        public Vector2Int Size { get; private set; } = new(1024, 768);
+        return Size.ToString();
+    }
+}
 
-        public void Resize(int width, int height)
-        {
-            Size = new Vector2Int(width, height);
-        }
+public class WebViewPrefab : MonoBehaviour
+{
+    private readonly TaskCompletionSource initialized = new();
+    public bool ClickingEnabled = true;
+    public bool ScrollingEnabled = true;
 
-        public override string ToString()
-        {
-            return Size.ToString();
-        }
+    public StandInWebView WebView;
+
+    void Start()
+    {
+        WebView = new StandInWebView();
+        initialized.TrySetResult();
     }
 
-    public class WebViewPrefab : MonoBehaviour
+    public Task WaitUntilInitialized()
     {
-        private readonly TaskCompletionSource initialized = new();
-        public bool ClickingEnabled = true;
-        public bool ScrollingEnabled = true;
-
-        public IWebView WebView { get; private set; }
-
-        void Start()
-        {
-            WebView = new StandInWebView();
-            initialized.TrySetResult();
-        }
-
-        public Task WaitUntilInitialized()
-        {
-            return initialized.Task;
-        }
+        return initialized.Task;
     }
 }
