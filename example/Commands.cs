@@ -1,6 +1,7 @@
 // The example's typed commands, which play the user's mouse and keyboard on the scene.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -32,7 +33,7 @@ public static class Commands
         }
     }
 
-    private static void Execute(System.Collections.Generic.List<string> words)
+    private static void Execute(List<string> words)
     {
         var target = words.Count > 1 && words[0] is not "mouse" and not "wait" ? Scene.Find(words[1]) : null;
         switch (words[0])

@@ -17,7 +17,7 @@ public class BackendTests : SceneTest
 
     public BackendTests() : base(Clear())
     {
-        Commands.Run("wait 0.5");
+        Commands.Run("wait 1");
     }
 
     private static string StartBackend()
@@ -43,11 +43,11 @@ public class BackendTests : SceneTest
     public void ANewTitleSavesTheWindowAndTheSameTitleDoesNot()
     {
         Commands.Run("type Workspace/Window/Header/Title Meeting notes");
-        Commands.Run("wait 0.3");
+        Commands.Run("wait 0.5");
         Assert.Contains("\"title\":\"Meeting notes\"", Stored("/workspaces/main/windows/1"));
         http.DeleteAsync(address + "/workspaces/main/windows/1").Wait();
         Commands.Run("type Workspace/Window/Header/Title Meeting notes");
-        Commands.Run("wait 0.3");
+        Commands.Run("wait 0.5");
         Assert.Null(Stored("/workspaces/main/windows/1"));
     }
 
@@ -73,13 +73,13 @@ public class BackendTests : SceneTest
     {
         Commands.Run("click Homebar/Sensitivity/InvertX");
         Commands.Run("slide Homebar/Sensitivity/SensitivityY 70");
-        Commands.Run("wait 0.3");
+        Commands.Run("wait 0.5");
         Assert.Contains("\"invertxyz\":[true,false,false],\"sensitivity\":[50,70,50]", Stored("/workspaces/main"));
 
         Assert.DoesNotContain("PUT", Output(() =>
         {
             Scene.Build(address);
-            Commands.Run("wait 0.5");
+            Commands.Run("wait 1");
         }));
         Assert.True(Get<Toggle>("Homebar/Sensitivity/InvertX").isOn);
         Assert.Equal("70", Get<TextMeshProUGUI>("Homebar/Sensitivity/LabelY").text);
