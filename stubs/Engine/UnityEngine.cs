@@ -429,9 +429,6 @@ public struct Vector3
 
 public struct Vector2
 {
-    public float x;
-    public float y;
-
     public static Vector2 zero => new();
 }
 

@@ -54,7 +54,6 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic
     {
-        public Texture texture;
     }
 
     public class Selectable : Behaviour
