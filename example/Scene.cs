@@ -232,6 +232,8 @@ public static class Scene
         var trackpadRawImage = Make<RawImage>("TrackpadRawImage", panel.gameObject);
         var windowVideo = Make<VideoPlayer>("WindowVideo", panel.gameObject);
         var trackpadVideo = Make<VideoPlayer>("TrackpadVideo", panel.gameObject);
+        trackpadVideo.targetTexture = new RenderTexture { name = "TrackpadTexture" };
+        trackpadRawImage.texture = trackpadVideo.targetTexture;
         panel.pagePanelController = pages.Select((names, i) =>
         {
             var pagePanel = Make<PagePanelController>($"Pages{i}", panel.gameObject);

@@ -26,6 +26,10 @@ public class ControlHeaderState : MonoBehaviour
             var hitObject = hitInfo.collider.GetComponent<ControlWindow>();
             if (hitObject != null && currentWindowEntity != hitObject.windowEntity)
             {
+                if (currentWindowEntity != null)
+                {
+                    currentWindowEntity.controlWindow.controlWindowUi.SetDefaultButtons();
+                }
                 currentWindowEntity = hitObject.windowEntity;
             }
 

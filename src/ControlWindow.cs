@@ -135,7 +135,7 @@ Debug.Log($"full screen status: {controlHeaderState.isFullScreen}");
             // Both rule sets are reset, because either could hold the active window.
             await gameManager.trackpadWindowRules.ResetTrackpadWindow();
             await gameManager.mouseWindowRules.ResetMouseWindow();
-            StartCoroutine(gameManager.trackpadUtilities.SetTrackpadPluginRunningState(true, 0.5f));
+            gameManager.trackpadUtilities.StartCoroutine(gameManager.trackpadUtilities.SetTrackpadPluginRunningState(true, 0.5f));
             windowEntity.controlWindow.controlWindowUi.SetDefaultButtons();
         }
 
@@ -148,11 +148,16 @@ Debug.Log($"full screen status: {controlHeaderState.isFullScreen}");
     }
 
     /// <summary>
-    /// Portals need server-side deletion of nested workspaces; plain windows are only removed from
-    /// the current workspace and destroyed.
+    /// Leaves full screen first. Portals need server-side deletion of nested workspaces; plain
+    /// windows are only removed from the current workspace and destroyed.
     /// </summary>
-    public void CloseWindow()
+    public async void CloseWindow()
     {
+        if (controlHeaderState.isFullScreen)
+        {
+            await SetFullScreenStatus();
+        }
+
         if (windowEntity.windowType == WindowType.Portal)
         {
             CloseNestedPortal();

@@ -69,6 +69,8 @@ public class PagePanelController : MonoBehaviour
             trackpadRawImage?.gameObject.SetActive(true);
 
             SetupPlayer(trackpadVideoPlayer, trackpadFile);
+            // Set again each time, since a page without a trackpad video clears it.
+            trackpadVideoPlayer.targetTexture = trackpadRawImage?.texture as RenderTexture;
             StartCoroutine(PlayPrepared(trackpadVideoPlayer));
         }
         else

@@ -30,6 +30,7 @@ public class PanelTests : SceneTest
         Commands.Run("wait 0.5");
         Assert.Equal("button-selected", Sprite($"{Panel}/Categories/Category0"));
         Assert.EndsWith("Rotate.mp4", windowVideo.url);
+        Assert.Same(Get<UnityEngine.UI.RawImage>($"{Panel}/TrackpadRawImage").texture, trackpadVideo.targetTexture);
     }
 
     [Fact]

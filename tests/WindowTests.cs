@@ -56,12 +56,16 @@ public class WindowTests : SceneTest
     }
 
     [Fact]
-    public void CloseTakesAPlainWindowOutOfItsWorkspaceAndTheScene()
+    public void CloseTakesAPlainWindowOutOfItsWorkspaceAndTheSceneLeavingFullScreen()
     {
         var window = Get<WindowEntity>("Workspace/Window");
+        Commands.Run($"click {Bar}/FullScreen");
+        Commands.Run("wait 0.6");
         Commands.Run($"click {Bar}/Close");
         Assert.DoesNotContain(window, gameManager.workspaceController.currentWorkspace.windowEntities);
         Assert.True(window == null);
+        Commands.Run("wait 0.6");
+        Assert.Equal((false, 0f, true, true), (gameManager.controlHeaderState.isFullScreen, gameManager.cameraController.transform.position.z, Active("Homebar"), gameManager.trackpadUtilities.isTrackpadPluginRunning));
     }
 
     [Fact]

@@ -313,7 +313,7 @@ public static class Engine
             }
             foreach (var coroutine in coroutines.ToList())
             {
-                if (!coroutine.owner.gameObject.activeInHierarchy || Time.time >= coroutine.resumeTime && !Step(coroutine))
+                if (coroutine.owner.destroyed || !coroutine.owner.gameObject.activeInHierarchy || Time.time >= coroutine.resumeTime && !Step(coroutine))
                 {
                     coroutines.Remove(coroutine);
                 }

@@ -54,6 +54,7 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic
     {
+        public Texture texture;
     }
 
     public class Selectable : Behaviour
