@@ -185,7 +185,7 @@ public static class Scene
         }
         window.controlWindow = bar.GetComponent<ControlWindow>();
         window.controlWindow.windowEntity = window;
-        window.headerEntity.controlWindowUi = window.controlWindow;
+        window.headerEntity.controlWindow = window.controlWindow;
 
         var borders = Make("Borders", gameObject, Vector3.zero);
         window.borders = new[] { "Top", "Bottom", "Left", "Right" }.Select(border => Make(border, borders, Vector3.zero)).ToArray();

@@ -6,7 +6,7 @@ public class HeaderEntity : MonoBehaviour
 {
     public HeaderUi headerUi;
     public TMP_InputField title;
-    public ControlWindow controlWindowUi;
+    public ControlWindow controlWindow;
     public Image headerImage;
 
     /// <summary>

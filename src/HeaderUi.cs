@@ -10,30 +10,30 @@ public class HeaderUi : MonoBehaviour
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     public async void Start()
     {
-        if (headerEntity.controlWindowUi.windowEntity.CompareTag("Window"))
+        if (headerEntity.controlWindow.windowEntity.CompareTag("Window"))
         {
             headerEntity.title.onEndEdit.AddListener(async input =>
             {
-                if (input != headerEntity.controlWindowUi.windowEntity.windowSettings.title && headerEntity.controlWindowUi.windowEntity.gameManager.initHttp.workspaces != null)
+                if (input != headerEntity.controlWindow.windowEntity.windowSettings.title && headerEntity.controlWindow.windowEntity.gameManager.initHttp.workspaces != null)
                 {
                     // Passes the current workspace id; the other arguments are left empty.
-                    headerEntity.controlWindowUi.windowEntity.SetWindowSettings(
-                        headerEntity.controlWindowUi.windowEntity, "", 
-                        headerEntity.controlWindowUi.windowEntity.gameManager.workspaceController.currentWorkspace.workspaceId, "",
+                    headerEntity.controlWindow.windowEntity.SetWindowSettings(
+                        headerEntity.controlWindow.windowEntity, "", 
+                        headerEntity.controlWindow.windowEntity.gameManager.workspaceController.currentWorkspace.workspaceId, "",
                         "", "", null, "", false
                     );
     
-                    await headerEntity.controlWindowUi.windowEntity.gameManager.persistencyManager.queueHttpController.QueueSaveRequest(
-                        headerEntity.controlWindowUi.windowEntity, true, false, "", -1
+                    await headerEntity.controlWindow.windowEntity.gameManager.persistencyManager.queueHttpController.QueueSaveRequest(
+                        headerEntity.controlWindow.windowEntity, true, false, "", -1
                     );
                 }
             });
         }
 
         // Tutorial windows lose their close, minimize and title editing controls.
-        if (headerEntity.controlWindowUi.windowEntity.name.Contains("Tutorial"))
+        if (headerEntity.controlWindow.windowEntity.name.Contains("Tutorial"))
         {
-            DisableControlWindowEvents(headerEntity.controlWindowUi.windowEntity);
+            DisableControlWindowEvents(headerEntity.controlWindow.windowEntity);
         }
     }
 
@@ -47,7 +47,7 @@ public class HeaderUi : MonoBehaviour
     public void DisableControlWindowEvents(WindowEntity windowEntity)
     {
         // Locks down portals, action windows, portfolios, tutorials and unnamed windows.
-        if (windowEntity.windowType == WindowType.Portal || windowEntity.isActionWindow || windowEntity.isPortfolio || this.headerEntity.controlWindowUi.windowEntity.name.Contains("Tutorial") || windowEntity.name == "Tutorial Window" || windowEntity.name == "")
+        if (windowEntity.windowType == WindowType.Portal || windowEntity.isActionWindow || windowEntity.isPortfolio || headerEntity.controlWindow.windowEntity.name.Contains("Tutorial") || windowEntity.name == "Tutorial Window" || windowEntity.name == "")
         {
             foreach (var button in windowEntity.controlWindow.controlWindowUi.buttons)
             {
